@@ -63,35 +63,39 @@ namespace NAnt.Contrib.Tasks {
 
 					// load the project file and its copy
 					StreamReader projectFileReader = new StreamReader(projectFilePath);
-					StreamReader copyFileReader = new StreamReader(projectFilePath + ".copy");
+					StreamReader copyFileReader = null;
 
 					string projectFileContents;
 					string copyFileContents;
 
 					// Both files are read fully into memory before either is opened for writing,
-					// because opening a writer truncates the file.
+					// because writing empties the file.
 					try {
+						copyFileReader = new StreamReader(projectFilePath + ".copy");
 						projectFileContents = projectFileReader.ReadToEnd();
 						copyFileContents = copyFileReader.ReadToEnd();
 					}
 					finally {
 						projectFileReader.Close();
-						copyFileReader.Close();
+						if (copyFileReader != null) copyFileReader.Close();
 					}
 
 					// now save the project file contents to the .copy file and
 					// save the .copy file contents to the project file
-					StreamWriter projectFileWriter = new StreamWriter(projectFilePath);
-					StreamWriter copyFileWriter = new StreamWriter(projectFilePath + ".copy");
-					// Opening both writers truncates both files first; if a write then fails,
+					StreamWriter projectFileWriter = new StreamWriter(File.OpenWrite(projectFilePath));
+					StreamWriter copyFileWriter = null;
+					// Both files are opened before either is emptied; if a write then fails,
 					// either file may be left empty.
 					try {
+						copyFileWriter = new StreamWriter(File.OpenWrite(projectFilePath + ".copy"));
+						projectFileWriter.BaseStream.SetLength(0);
+						copyFileWriter.BaseStream.SetLength(0);
 						projectFileWriter.Write(copyFileContents);
 						copyFileWriter.Write(projectFileContents);
 					}
 					finally {
 						projectFileWriter.Close();
-						copyFileWriter.Close();
+						if (copyFileWriter != null) copyFileWriter.Close();
 					}
 
 					// log success

@@ -49,6 +49,16 @@ namespace Tests {
 			Assert.Equal("broken", File.ReadAllText(project + ".copy"));
 		}
 
+		[Fact]
+		public void KeepsProjectFileWhenCopyIsReadOnly() {
+			string project = Write("App.csproj", "broken");
+			// A file that even root can't open for writing.
+			File.CreateSymbolicLink(project + ".copy", "/sys/devices/system/cpu/online");
+
+			Assert.Contains("denied", Run("App.csproj"));
+			Assert.Equal("broken", File.ReadAllText(project));
+		}
+
 		[Theory]
 		[InlineData("")]
 		[InlineData("App.csproj")]
